@@ -1,0 +1,122 @@
+using UnityEngine;
+
+/// <summary>
+/// Cycles the house through three visibility steps: all shown, roof hidden, roof and floor hidden.
+/// </summary>
+public class Menu_Casa : MonoBehaviour {
+
+public GUISkin customSkin;
+
+private float Hratio;
+private float Vratio;
+
+public static int isHided;
+private string text01;
+private string text02;
+private string text03;
+public GameObject roofObj;
+public GameObject floorObj;
+
+public AudioClip clickSound;
+
+public GameObject controlObject;
+void Start () {
+
+Hratio = Screen.width / 640.0f;
+Vratio = Screen.height / 960.0f;
+
+// Applies the static step at start so the model matches the button shown after the scene is
+// reloaded.
+showHide();
+
+if(Script_Intro.myLang == "ITA"){
+            text01 = "Nascondi il tetto";
+            text02 = "Nascondi il primo piano";
+            text03 = "Ripristina la visibilità";
+        }
+
+if(Script_Intro.myLang == "ENG"){
+            text01 = "Hide the roof";
+            text02 = "Hide the first floor";
+            text03 = "Restore visibility";
+        }
+
+}
+void OnGUI (){
+
+    if(controlObject.renderer.enabled && !Script_ARScene.isCapturing){
+
+        GUI.skin = customSkin;
+        GUI.matrix = Matrix4x4.TRS( new Vector3(0, 0, 0), Quaternion.identity, new Vector3 (Hratio, Vratio, 1) );
+
+        // Each branch moves the step forward by one, 0 to 1 to 2 and back to 0, so one button is
+        // visible at a time.
+        if( isHided==0 ){
+
+             if(GUI.Button (new Rect (120, 780, 400, 50), text01, "RoundButton") ){
+
+                audio.PlayOneShot(clickSound);
+                isHided=1;
+                showHide();
+
+             }
+
+        }
+
+        if( isHided==1 ){
+
+             if(GUI.Button (new Rect (120, 780, 400, 50), text02, "RoundButton") ){
+
+                audio.PlayOneShot(clickSound);
+                isHided=2;
+                showHide();
+
+             }
+
+        }
+
+        if( isHided==2 ){
+
+             if(GUI.Button (new Rect (120, 780, 400, 50), text03, "RoundButton") ){
+
+                audio.PlayOneShot(clickSound);
+                isHided=0;
+                showHide();
+
+             }
+
+        }
+
+    }
+
+}
+
+/// <summary>
+/// Parts are hidden by scaling them to zero instead of being deactivated; any value other than 0, 1
+/// or 2 leaves the scales unchanged.
+/// </summary>
+public void showHide(){
+
+if(isHided==0){
+
+roofObj.transform.localScale = new Vector3(1,1,1);
+floorObj.transform.localScale = new Vector3(1,1,1);
+
+}
+
+if(isHided==1){
+
+roofObj.transform.localScale = new Vector3(0,0,0);
+floorObj.transform.localScale = new Vector3(1,1,1);
+
+}
+
+if(isHided==2){
+
+roofObj.transform.localScale = new Vector3(0,0,0);
+floorObj.transform.localScale = new Vector3(0,0,0);
+
+}
+
+}
+}
