@@ -79,7 +79,7 @@ public class Player
 	public string Run(string line)
 	{
 		var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		var n = w.Skip(1).Select(float.Parse).ToArray();
+		var n = w.FirstOrDefault() == "key" ? null : w.Skip(1).Select(float.Parse).ToArray();
 		var output = new StringBuilder();
 		switch (w.FirstOrDefault())
 		{

@@ -44,8 +44,11 @@ public class Script_SwipeMenu : MonoBehaviour {
 		TextAsset info = Resources.Load("ARShowcase") as TextAsset;
 		myXMLString = info.text;
 		
-		// Before any swipe, the previous item wraps to the last one.
-		prevItem = NumberOfItems;
+		// The neighbours of the current item wrap, as in OnGUI.
+		prevItem = currItem - 1;
+		if (prevItem < 1) prevItem = NumberOfItems;
+		nextItem = currItem + 1;
+		if (nextItem > NumberOfItems) nextItem = 1;
 		loadObject();
 		
 		background.pixelInset = new Rect(-Screen.width/2, -Screen.height/2, Screen.width, Screen.height);
@@ -116,9 +119,11 @@ public class Script_SwipeMenu : MonoBehaviour {
 				if (Input.GetMouseButtonUp(0)) isMenuActive = false;
 
 			if ((MenuNextX == MenuPosX) && GUI.Button(new Rect(120, 860, 40, 80), "<", "box")) {
+				MenuNextX = 522;
 				}
 
 			if ((MenuNextX == MenuPosX) && GUI.Button(new Rect(480, 860, 40, 80), ">", "box")) {
+				MenuNextX = -286;
 				} 
 				
 			if (GUI.Button(new Rect(0, 840, 120, 120), ARIco)) {

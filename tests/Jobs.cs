@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,17 +8,135 @@ using Xunit;
 // Each job through the player's own scenes and typed input, as a user runs it.
 public class Jobs
 {
-	static Player Start() => new Player(Directory.CreateTempSubdirectory("ARShowcase-test-").FullName);
+	// The intro, with the swipe menu to open on the item given.
+	static Player Open(int item, RuntimePlatform platform = RuntimePlatform.Android)
+	{
+		(Script_SwipeMenu.currItem, Script_SwipeMenu.MenuPosX, Script_SwipeMenu.MenuNextX) = (item, 118, 118);
+		return new Player(Directory.CreateTempSubdirectory("ARShowcase-test-").FullName, platform: platform);
+	}
+
+	static Player Menu(int item, RuntimePlatform platform = RuntimePlatform.Android)
+	{
+		var player = Open(item, platform);
+		player.Run("click 420 900");
+		return player;
+	}
+
+	static Transform Cam => Camera.main.transform;
 
 	[Fact]
 	public void Intro_flag_sets_the_language_and_opens_the_menu()
 	{
-		Script_SwipeMenu.currItem = 1;
-		var player = Start();
-		var shown = player.Run("click 420 900");
+		var shown = Open(1).Run("click 420 900");
 		Assert.Equal("ENG", Script_Intro.myLang);
 		Assert.Contains("level ARShowcase_Menu", shown);
 		Assert.Contains(") Barcellona sofa", shown);
 		Assert.Contains(") Leather and steel sofa, in three finishes.", shown);
+	}
+
+	[Fact]
+	public void Swipe_goes_to_the_next_model_and_frames_it()
+	{
+		var player = Menu(4);
+		player.Run("drag 400 900 200 900");
+		var shown = player.Run("wait 1");
+		Assert.Equal(5, Script_SwipeMenu.currItem);
+		Assert.Contains("(118,840 404x120) Fiat 500", shown);
+		Assert.Contains("(320,940 12x12) SelSpotIco", shown);
+		Assert.True(GameObject.Find("Fiat500"));
+		Assert.False(GameObject.Find("Cervello"));
+		Assert.Equal(50 * 2 * 6, Cam.GetComponent<Script_CameraControls>().camDistance);
+	}
+
+	[Fact]
+	public void Arrows_and_the_first_titles_wrap_around_the_eight_models()
+	{
+		var player = Menu(8);
+		var shown = player.Run("wait 0");
+		Assert.Contains("(-286,840 404x120) Lamp", shown);
+		Assert.Contains("(522,840 404x120) Barcellona sofa", shown);
+		player.Run("click 500 900");
+		player.Run("wait 1");
+		Assert.Equal(1, Script_SwipeMenu.currItem);
+		player.Run("click 140 900");
+		player.Run("wait 1");
+		Assert.Equal(8, Script_SwipeMenu.currItem);
+		Assert.True(GameObject.Find("Sandali"));
+	}
+
+	[Fact]
+	public void AR_button_puts_the_model_on_the_marker_and_back_returns()
+	{
+		var player = Menu(3);
+		Assert.Contains("level ARShowcase_Scene", player.Run("click 60 900"));
+		Assert.Equal("FrameMarker13", GameObject.Find("Casa").transform.parent.name);
+		var shown = player.Run("click 60 900");
+		Assert.Contains("level ARShowcase_Menu", shown);
+		Assert.Contains("(118,840 404x120) House", shown);
+	}
+
+	[Fact]
+	public void One_finger_orbits_the_camera_and_it_keeps_turning()
+	{
+		var player = Menu(1);
+		player.Run("wait 4");
+		var yaw = Cam.eulerAngles.y;
+		player.Run("touch 320 400 360 400");
+		var turned = Cam.eulerAngles.y;
+		Assert.NotEqual(yaw, turned);
+		player.Run("wait 1");
+		Assert.NotEqual(turned, Cam.eulerAngles.y);
+	}
+
+	[Fact]
+	public void Mouse_orbit_on_the_editor_keeps_the_pitch_within_its_limits()
+	{
+		var player = Menu(1, RuntimePlatform.WindowsEditor);
+		player.Run("drag 320 500 320 150");
+		Assert.Equal(0, Math.Round(Cam.eulerAngles.x) % 360);
+		player.Run("drag 320 150 320 800");
+		Assert.Equal(85, Math.Round(Cam.eulerAngles.x));
+	}
+
+	[Fact]
+	public void Pinch_and_double_tap_zoom_towards_the_fingers_and_back()
+	{
+		var player = Menu(1);
+		player.Run("pinch 200 300 100 300");
+		player.Run("wait 2");
+		Assert.Equal(15, Camera.main.fieldOfView, 0.5);
+		Assert.NotEqual(new Vector3(0, 30, 0), GameObject.Find("CamDummy").transform.position);
+		player.Run("pinch 200 300 300 100");
+		player.Run("wait 2");
+		Assert.Equal(35, Camera.main.fieldOfView, 0.5);
+		player.Run("double 320 400");
+		player.Run("wait 2");
+		Assert.Equal(15, Camera.main.fieldOfView, 0.5);
+	}
+
+	[Fact]
+	public void Help_window_shows_the_text_in_the_language_it_is_switched_to()
+	{
+		var player = Menu(1);
+		var shown = player.Run("click 580 900");
+		Assert.Contains("Window[window] (0,100 640x860) AR Showcase", shown);
+		Assert.Contains(") Eight 3D models to browse", shown);
+		Assert.DoesNotContain("ARIco", shown);
+		Assert.Contains(") Scorri la barra in basso", player.Run("click 470 790"));
+		Assert.Contains("url http://www.studio.example/_apps/ARShowcase_Marker.pdf", player.Run("click 220 790"));
+		shown = player.Run("click 320 890");
+		Assert.DoesNotContain("Window", shown);
+		Assert.Contains("ARIco", shown);
+	}
+
+	[Fact]
+	public void Escape_opens_the_quit_dialog_no_closes_it_and_ok_quits()
+	{
+		var player = Menu(1);
+		Assert.Contains("Window[window] (70,400 500x180) Are You sure You want to Quit?", player.Run("key escape"));
+		Assert.DoesNotContain("Window", player.Run("click 400 520"));
+		Assert.Contains("Window", player.Run("key escape"));
+		Assert.Contains("quit", player.Run("click 200 520"));
+		Assert.True(Engine.quit);
 	}
 }
