@@ -1,5 +1,7 @@
 using System;
+using System.Buffers.Binary;
 using System.IO;
+using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -9,10 +11,10 @@ using Xunit;
 public class Jobs
 {
 	// The intro, with the swipe menu to open on the item given.
-	static Player Open(int item, RuntimePlatform platform = RuntimePlatform.Android)
+	static Player Open(int item, RuntimePlatform platform = RuntimePlatform.Android, int width = 640, int height = 960)
 	{
 		(Script_SwipeMenu.currItem, Script_SwipeMenu.MenuPosX, Script_SwipeMenu.MenuNextX) = (item, 118, 118);
-		return new Player(Directory.CreateTempSubdirectory("ARShowcase-test-").FullName, platform: platform);
+		return new Player(Directory.CreateTempSubdirectory("ARShowcase-test-").FullName, width, height, platform);
 	}
 
 	static Player Menu(int item, RuntimePlatform platform = RuntimePlatform.Android)
@@ -138,5 +140,56 @@ public class Jobs
 		Assert.Contains("Window", player.Run("key escape"));
 		Assert.Contains("quit", player.Run("click 200 520"));
 		Assert.True(Engine.quit);
+	}
+
+	static int[] PngSize(string file)
+	{
+		var png = File.ReadAllBytes(file);
+		return new[] { BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)) };
+	}
+
+	[Fact]
+	public void Photo_is_a_png_without_the_button_bar_in_the_app_folder_and_the_gallery()
+	{
+		var player = Menu(1);
+		player.Run("click 60 900");
+		player.Run("paint 10 20 30");
+		player.Run("paint 250 0 0 0 840 640 120");
+		Assert.Contains("sound photo", player.Run("click 320 900"));
+		Assert.False(Script_ARScene.isCapturing);
+		var photo = Assert.Single(Directory.GetFiles(Path.Combine(player.Folder, "Persistent", "ARShowcase")));
+		Assert.Equal(new[] { 640, 840 }, PngSize(photo));
+		var png = File.ReadAllBytes(photo);
+		var rows = new MemoryStream();
+		new ZLibStream(new MemoryStream(png, 41, png.Length - 41 - 16), CompressionMode.Decompress).CopyTo(rows);
+		Assert.Equal(840 * (1 + 3 * 640), rows.Length);
+		Assert.DoesNotContain((byte)250, rows.ToArray());
+		Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(Path.Combine(player.Folder, "Gallery", Path.GetFileName(photo))));
+	}
+
+	[Fact]
+	public void Photo_off_the_phone_goes_to_the_data_folder_at_the_screen_size()
+	{
+		var player = Open(1, RuntimePlatform.WindowsEditor, 1280, 1920);
+		player.Run("click 840 1800");
+		player.Run("click 120 1800");
+		player.Run("click 640 1800");
+		Assert.Equal(new[] { 1280, 1680 }, PngSize(Assert.Single(Directory.GetFiles(Path.Combine(player.Folder, "Data")))));
+		Assert.False(Directory.Exists(Path.Combine(player.Folder, "Gallery")));
+	}
+
+	[Fact]
+	public void Double_tap_masks_the_marker_with_the_average_colour_around_it()
+	{
+		var player = Menu(1);
+		player.Run("click 60 900");
+		player.Run("paint 0 0 0");
+		player.Run("paint 200 100 50 0 0 320 960");
+		Assert.Contains("sound color", player.Run("double 320 400"));
+		var mask = GameObject.Find("MarkerMask");
+		Assert.Equal(new Vector3(0.14f, 0, 0.14f), mask.transform.localScale);
+		Assert.Equal("RGBA(0.392, 0.196, 0.098, 0.000)", mask.renderer.material.values["_EmisColor"].ToString());
+		player.Run("double 320 400");
+		Assert.Equal(Vector3.zero, mask.transform.localScale);
 	}
 }
