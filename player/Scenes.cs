@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 // The three scenes and the eight model prefabs, built in code with blank named art.
@@ -7,7 +8,10 @@ public static class Scenes
 	static readonly GUISkin Skin = new GUISkin { name = "ARShowcaseSkin" };
 	static readonly AudioClip Click = new AudioClip { name = "click" };
 
-	static Texture2D Tex(string name) => new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
+	static readonly Dictionary<string, Texture2D> Art = new Dictionary<string, Texture2D>();
+
+	// A blank texture, one asset a name, shared by every scene and prefab as the engine's assets are.
+	static Texture2D Tex(string name) => Art.TryGetValue(name, out var t) ? t : Art[name] = new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
 
 	static T Add<T>(GameObject g, Action<T> wire) where T : Component, new()
 	{

@@ -2,6 +2,7 @@ using System;
 using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -191,5 +192,127 @@ public class Jobs
 		Assert.Equal("RGBA(0.392, 0.196, 0.098, 0.000)", mask.renderer.material.values["_EmisColor"].ToString());
 		player.Run("double 320 400");
 		Assert.Equal(Vector3.zero, mask.transform.localScale);
+	}
+
+	static string Value(string obj, string property) => GameObject.Find(obj).renderer.material.values[property].ToString();
+
+	static Script_CameraControls Controls => Cam.GetComponent<Script_CameraControls>();
+
+	[Fact]
+	public void Sofa_finish_is_chosen_from_the_list_and_kept()
+	{
+		Menu_Barcellona.myTexture = null;
+		var player = Menu(1);
+		player.Run("click 320 805");
+		Assert.False(Controls.enabled);
+		Assert.Contains("(120,780 400x50) Finishes", player.Run("click 320 740"));
+		Assert.True(Controls.enabled);
+		player.Run("click 60 900");
+		Assert.Equal("Finish2", Value("Seat", "_MainTex"));
+	}
+
+	[Fact]
+	public void Pistol_explodes_closes_and_keeps_its_state_in_the_other_scene()
+	{
+		Menu_Beretta92.isExploded = false;
+		var player = Menu(2);
+		Assert.DoesNotContain("RoundButton", player.Run("click 320 805"));
+		Assert.Contains(") Close exploded view", player.Run("wait 2"));
+		Assert.Contains(") Close exploded view", player.Run("click 60 900"));
+		player.Run("click 320 805");
+		Assert.InRange(GameObject.Find("Beretta92").GetComponent<Animation>()["Take 001"].time, 1.8f, 2);
+		Assert.Contains(") Open exploded view", player.Run("wait 2"));
+	}
+
+	[Fact]
+	public void House_steps_through_its_visibility()
+	{
+		Menu_Casa.isHided = 0;
+		var player = Menu(3);
+		Transform roof = GameObject.Find("Roof").transform, floor = GameObject.Find("FirstFloor").transform;
+		Assert.Contains(") Hide the first floor", player.Run("click 320 805"));
+		Assert.Equal((Vector3.zero, new Vector3(1, 1, 1)), (roof.localScale, floor.localScale));
+		player.Run("click 320 805");
+		Assert.Equal((Vector3.zero, Vector3.zero), (roof.localScale, floor.localScale));
+		player.Run("click 320 805");
+		Assert.Equal((new Vector3(1, 1, 1), new Vector3(1, 1, 1)), (roof.localScale, floor.localScale));
+	}
+
+	[Fact]
+	public void Brain_captions_show_the_near_points_and_hide_again()
+	{
+		Menu_Cervello.isLabels = false;
+		var player = Menu(4);
+		var shown = player.Run("click 320 805");
+		var lines = GameObject.FindGameObjectsWithTag("Labels").Select(l => l.GetComponent<LineRenderer>()).ToArray();
+		Assert.False(GameObject.Find("Head"));
+		Assert.Equal("Brain2", Value("Brain", "_MainTex"));
+		Assert.InRange(lines.Count(l => l.enabled), 1, 3);
+		Assert.Equal(lines.Count(l => l.enabled), shown.Split("Label[Dida]").Length - 1);
+		player.Run("click 320 805");
+		Assert.True(GameObject.Find("Head"));
+		Assert.DoesNotContain(lines, l => l.enabled);
+	}
+
+	[Fact]
+	public void Car_doors_open_and_close()
+	{
+		Menu_Fiat500.isOpened = false;
+		var player = Menu(5);
+		Assert.DoesNotContain("RoundButton", player.Run("click 320 805"));
+		player.Run("wait 2");
+		Assert.DoesNotContain("RoundButton", player.Run("click 320 805"));
+		Assert.Contains(") Open car doors", player.Run("wait 2"));
+	}
+
+	[Fact]
+	public void Gear_panel_turns_and_the_plane_and_pitch_limit_come_back_when_it_goes()
+	{
+		Menu_Ingranaggio.isOpened = false;
+		var player = Menu(6);
+		Assert.False(GameObject.Find("RotationPlane").renderer.enabled);
+		Assert.Equal(20, Script_CameraControls.yMin);
+		player.Run("click 320 805");
+		player.Run("wait 4");
+		var open = Quaternion.Euler(120, 0, 0) * new Vector3(0, 0, 1);
+		Assert.True((GameObject.Find("Panel").transform.localRotation * new Vector3(0, 0, 1) - open).sqrMagnitude < 0.001f);
+		player.Run("click 500 900");
+		player.Run("wait 1");
+		Assert.True(GameObject.Find("RotationPlane").renderer.enabled);
+		Assert.Equal(0, Script_CameraControls.yMin);
+	}
+
+	[Fact]
+	public void Lamp_colour_is_chosen_from_the_list()
+	{
+		Menu_Lampada.myColor = new Color(0.36f, 0.36f, 0.36f);
+		var player = Menu(7);
+		player.Run("click 320 805");
+		player.Run("click 320 800");
+		Assert.Equal("RGBA(0.430, 0.100, 0.100, 1.000)", Value("Lamp", "_BaseColor"));
+	}
+
+	[Fact]
+	public void Sandals_start_on_the_first_model_and_keep_the_one_chosen()
+	{
+		Menu_Sandali.myTexture = null;
+		var player = Menu(8);
+		Assert.Equal("Model1", Value("Shoes", "_MainTex"));
+		player.Run("click 320 805");
+		player.Run("click 320 740");
+		player.Run("click 60 900");
+		Assert.Equal("Model2", Value("Shoes", "_MainTex"));
+	}
+
+	[Fact]
+	public void Data_file_holds_every_tag_the_scripts_read_in_both_languages()
+	{
+		Menu(1);
+		var menu = Cam.GetComponent<Script_SwipeMenu>();
+		foreach (var lang in new[] { "ITA", "ENG" })
+			foreach (var tag in new[] { "Title.", "Descr.", "Help." }.Concat(Enumerable.Range(1, 8).SelectMany(i => new[] { $"Item_{i}.Title.", $"Item_{i}." })))
+				Assert.NotEmpty(menu.readXMLTag(tag + lang));
+		var names = new[] { "Barcellona", "Beretta92", "Casa", "Cervello", "Fiat500", "Ingranaggio", "Lampada", "Sandali" };
+		Assert.Equal(names, Enumerable.Range(1, 8).Select(i => menu.readXMLTag($"Item_{i}.Name")));
 	}
 }
