@@ -68,12 +68,17 @@ public class Player
 	// Fingers at the points that at[step] gives, from step 0 (at rest) to Steps, then lifted.
 	void Touches(Func<int, Vector2[]> at)
 	{
+		Vector2[] last = null;
 		for (int i = 0; i <= Steps; i++)
-			Frame(Engine.mouse.x, Screen.height - Engine.mouse.y, touches: at(i).Select((p, f) => new Touch
+		{
+			var now = at(i);
+			Frame(Engine.mouse.x, Screen.height - Engine.mouse.y, touches: now.Select((p, f) => new Touch
 			{
 				position = new Vector2(p.x, Screen.height - p.y),
-				deltaPosition = i == 0 ? default : new Vector2(p.x - at(i - 1)[f].x, at(i - 1)[f].y - p.y)
+				deltaPosition = last == null ? default : new Vector2(p.x - last[f].x, last[f].y - p.y)
 			}).ToArray());
+			last = now;
+		}
 	}
 
 	public string Run(string line)
@@ -87,11 +92,8 @@ public class Player
 			case "double": Click(n[0], n[1], 1); Click(n[0], n[1], 2); break;
 			case "drag":
 				Frame(n[0], n[1], true, true, false, 1);
-				for (int i = 1; i <= Steps; i++)
-				{
-					float dx = (n[2] - n[0]) / Steps, dy = (n[3] - n[1]) / Steps;
-					Frame(n[0] + dx * i, n[1] + dy * i, true, move: new Vector2(dx, -dy));
-				}
+				float dx = (n[2] - n[0]) / Steps, dy = (n[3] - n[1]) / Steps;
+				for (int i = 1; i <= Steps; i++) Frame(n[0] + dx * i, n[1] + dy * i, true, move: new Vector2(dx, -dy));
 				Frame(n[2], n[3], false, false, true, 1);
 				break;
 			case "touch":

@@ -46,10 +46,9 @@ public static class Scenes
 	}
 
 	// A model's root: the collider that frames it, and the sound its menu plays.
-	static GameObject Root(string name, float radius, float scale = 1)
+	static GameObject Root(string name, float radius)
 	{
 		var g = new GameObject(name);
-		g.transform.localScale = new Vector3(scale, scale, scale);
 		Add<SphereCollider>(g, c => { c.radius = radius; c.center = new Vector3(0, radius / 2, 0); });
 		g.AddComponent<AudioSource>();
 		return g;
