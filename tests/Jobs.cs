@@ -48,7 +48,7 @@ public class Jobs
 		Assert.Contains("(320,940 12x12) SelSpotIco", shown);
 		Assert.True(GameObject.Find("Fiat500"));
 		Assert.False(GameObject.Find("Cervello"));
-		Assert.Equal(50 * 2 * 6, Cam.GetComponent<Script_CameraControls>().camDistance);
+		Assert.Equal(50 * 2 * 6, Controls.camDistance);
 	}
 
 	[Fact]
@@ -165,7 +165,7 @@ public class Jobs
 		new ZLibStream(new MemoryStream(png, 41, png.Length - 41 - 16), CompressionMode.Decompress).CopyTo(rows);
 		Assert.Equal(840 * (1 + 3 * 640), rows.Length);
 		Assert.DoesNotContain((byte)250, rows.ToArray());
-		Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(Path.Combine(player.Folder, "Gallery", Path.GetFileName(photo))));
+		Assert.Equal(png, File.ReadAllBytes(Path.Combine(player.Folder, "Gallery", Path.GetFileName(photo))));
 	}
 
 	[Fact]
