@@ -143,11 +143,7 @@ public class Jobs
 		Assert.True(Engine.quit);
 	}
 
-	static int[] PngSize(string file)
-	{
-		var png = File.ReadAllBytes(file);
-		return new[] { BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)) };
-	}
+	static int[] PngSize(byte[] png) => new[] { BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)) };
 
 	[Fact]
 	public void Photo_is_a_png_without_the_button_bar_in_the_app_folder_and_the_gallery()
@@ -159,8 +155,8 @@ public class Jobs
 		Assert.Contains("sound photo", player.Run("click 320 900"));
 		Assert.False(Script_ARScene.isCapturing);
 		var photo = Assert.Single(Directory.GetFiles(Path.Combine(player.Folder, "Persistent", "ARShowcase")));
-		Assert.Equal(new[] { 640, 840 }, PngSize(photo));
 		var png = File.ReadAllBytes(photo);
+		Assert.Equal(new[] { 640, 840 }, PngSize(png));
 		var rows = new MemoryStream();
 		new ZLibStream(new MemoryStream(png, 41, png.Length - 41 - 16), CompressionMode.Decompress).CopyTo(rows);
 		Assert.Equal(840 * (1 + 3 * 640), rows.Length);
@@ -175,7 +171,7 @@ public class Jobs
 		player.Run("click 840 1800");
 		player.Run("click 120 1800");
 		player.Run("click 640 1800");
-		Assert.Equal(new[] { 1280, 1680 }, PngSize(Assert.Single(Directory.GetFiles(Path.Combine(player.Folder, "Data")))));
+		Assert.Equal(new[] { 1280, 1680 }, PngSize(File.ReadAllBytes(Assert.Single(Directory.GetFiles(Path.Combine(player.Folder, "Data"))))));
 		Assert.False(Directory.Exists(Path.Combine(player.Folder, "Gallery")));
 	}
 
