@@ -33,6 +33,7 @@ Hratio = Screen.width / 640.0f;
 Vratio = Screen.height / 960.0f;
 
 isMenu = false;
+if(myTexture!=myTex01 && myTexture!=myTex02 && myTexture!=myTex03) myTexture = myTex01;
 changeMaterial();
 
 }

@@ -78,10 +78,10 @@ void OnGUI (){
 
         }
 
-        // The slerp runs in OnGUI, which can be called several times per frame, so the easing
-        // speed depends on how many GUI events happen.
-        if(isOpened) controlObject.transform.localRotation = Quaternion.Slerp (controlObject.transform.localRotation, Quaternion.Euler(120, 0, 0), Time.deltaTime * 2);
-        if(!isOpened) controlObject.transform.localRotation = Quaternion.Slerp (controlObject.transform.localRotation, Quaternion.Euler(-90, 0, 0), Time.deltaTime * 2);
+        // OnGUI can be called several times per frame, so the slerp runs on the repaint event
+        // alone, once per frame.
+        if(isOpened && Event.current.type == EventType.Repaint) controlObject.transform.localRotation = Quaternion.Slerp (controlObject.transform.localRotation, Quaternion.Euler(120, 0, 0), Time.deltaTime * 2);
+        if(!isOpened && Event.current.type == EventType.Repaint) controlObject.transform.localRotation = Quaternion.Slerp (controlObject.transform.localRotation, Quaternion.Euler(-90, 0, 0), Time.deltaTime * 2);
 
     }
 

@@ -82,7 +82,7 @@ public class Script_ARScene : MonoBehaviour
 		// The bottom 120 reference pixels, the button bar, are left out of the capture. At Vratio
 		// 2.0 on a 1920-high screen, the image is 1920 - 240 = 1680 pixels tall.
 		Texture2D image = new Texture2D(Screen.width, (int)(Screen.height - 120 * Vratio), TextureFormat.RGB24, false);
-		image.ReadPixels(new Rect(0, 120 * Vratio, Screen.width, Screen.height), 0,0, false);
+		image.ReadPixels(new Rect(0, 120 * Vratio, Screen.width, Screen.height - 120 * Vratio), 0,0, false);
 		byte[] val = image.EncodeToPNG();
 		Destroy(image);
 		

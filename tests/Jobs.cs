@@ -199,6 +199,7 @@ public class Jobs
 	{
 		Menu_Barcellona.myTexture = null;
 		var player = Menu(1);
+		Assert.Equal("Finish1", Value("Seat", "_MainTex"));
 		player.Run("click 320 805");
 		Assert.False(Controls.enabled);
 		Assert.Contains("(120,780 400x50) Finishes", player.Run("click 320 740"));
