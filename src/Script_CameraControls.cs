@@ -33,7 +33,7 @@ public class Script_CameraControls : MonoBehaviour
 	void LateUpdate()
 	{		
 		if(Input.touchCount == 1)
-			if(!(Input.GetTouch(0).position.y <= menuHeight))
+			if(Input.GetTouch(0).position.y > menuHeight)
 				if(Input.GetTouch(0).deltaPosition.x != 0 || Input.GetTouch(0).deltaPosition.y != 0)
 				{
 					newX = Input.GetTouch(0).deltaPosition.x;
@@ -45,7 +45,7 @@ public class Script_CameraControls : MonoBehaviour
 				
 		if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
 			if(Input.GetMouseButton(0))	
-				if(!(Input.mousePosition.y <= menuHeight))
+				if(Input.mousePosition.y > menuHeight)
 					if(Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0)
 					{
 						newX = Input.GetAxis("Mouse X") * 4;
@@ -66,7 +66,7 @@ public class Script_CameraControls : MonoBehaviour
 		
 		camSpeed *= 0.9f;
 		// Below 0.01 the speed is snapped to zero so the decay stops instead of shrinking forever.
-		if(!(camSpeed >= 0.01f))
+		if(camSpeed < 0.01f)
 			camSpeed = 0;
 
 
@@ -111,7 +111,7 @@ public class Script_CameraControls : MonoBehaviour
 	
 	void OnGUI()
 	{	
-		if(!(Input.mousePosition.y <= menuHeight))
+		if(Input.mousePosition.y > menuHeight)
 		{
 			Event e = Event.current;
 			if(e.isMouse)
