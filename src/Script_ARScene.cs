@@ -151,7 +151,6 @@ public class Script_ARScene : MonoBehaviour
          // attributes.
          int startIndex = myXMLString.IndexOf("<" + myTag + ">") + (myTag.Length) + 2;
          int endIndex = myXMLString.IndexOf("</" + myTag + ">");
-         myTag = myXMLString.Substring(startIndex, endIndex - startIndex);
-         return myTag;
+         return myXMLString.Substring(startIndex, endIndex - startIndex);
      }
 }

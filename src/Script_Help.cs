@@ -83,8 +83,7 @@ public class Script_Help : MonoBehaviour
 	{
          int startIndex = myXMLString.IndexOf("<" + myTag + ">") + (myTag.Length) + 2;
          int endIndex = myXMLString.IndexOf("</" + myTag + ">");
-         myTag = myXMLString.Substring(startIndex, endIndex - startIndex);
-         return myTag;
+         return myXMLString.Substring(startIndex, endIndex - startIndex);
     }
 	
 }

@@ -148,8 +148,7 @@ public string readXMLTag(string myTag) {
 	int indexTagEnd = myXMLString.IndexOf("</"+myTag+">");
 
 	// Read from XML
-	myTag = myXMLString.Substring(indexTagStart, (indexTagEnd-indexTagStart));
-	return myTag;
+	return myXMLString.Substring(indexTagStart, (indexTagEnd-indexTagStart));
 	}
 
 	public void ZoomExtens() {
