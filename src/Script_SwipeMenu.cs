@@ -62,7 +62,7 @@ public class Script_SwipeMenu : MonoBehaviour {
 			// All GUI coordinates below are in a 640x960 design space scaled to the real screen.
 			GUI.matrix = Matrix4x4.TRS(new Vector3(0,0,0), Quaternion.identity, new Vector3(Hratio,Vratio,1));
 			
-	        Rect MenuArea = new Rect(120*Hratio, 0, 404*Hratio, 120*Vratio);
+	        MenuArea = new Rect(120*Hratio, 0, 404*Hratio, 120*Vratio);
 	        // show next  or prev item when swipe
 			if ((Time.time - LastMouseDownTime) < 0.4f && Event.current.type == EventType.Repaint) MenuPosX = Mathf.Lerp(MenuNextX, MenuPosX, 0.93f);
 			// A swipe settles once 0.4 s have passed since the press and the button is up; a
