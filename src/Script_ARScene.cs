@@ -88,15 +88,13 @@ public class Script_ARScene : MonoBehaviour
 		
 		// Slashes and colons in the date text are replaced so the result can be used in a file
 		// name.
-		string myDate = System.DateTime.Now.ToString();
-		string myDateRepaced = myDate.Replace("/","_");
-		string myDateRepaced2 = myDateRepaced.Replace(":","-");
+		string myDate = System.DateTime.Now.ToString().Replace("/","_").Replace(":","-");
 		
-		path = System.IO.Path.Combine(Application.dataPath, "ARShowcase_" + myDateRepaced2 + ".png");		
+		path = System.IO.Path.Combine(Application.dataPath, "ARShowcase_" + myDate + ".png");		
 		if(Application.platform == RuntimePlatform.Android)
-			path = System.IO.Path.Combine(Application.persistentDataPath, "ARShowcase/ARShowcase_" + myDateRepaced2 + ".png");
+			path = System.IO.Path.Combine(Application.persistentDataPath, "ARShowcase/ARShowcase_" + myDate + ".png");
 		if(Application.platform == RuntimePlatform.IPhonePlayer)
-			path = System.IO.Path.Combine(Application.persistentDataPath, "ARShowcase_" + myDateRepaced2 + ".png");
+			path = System.IO.Path.Combine(Application.persistentDataPath, "ARShowcase_" + myDate + ".png");
 		System.IO.File.WriteAllBytes(path, val);
 		return path;
 	}
