@@ -56,7 +56,7 @@ public class Script_ARScene : MonoBehaviour
 			if(e.isMouse)
 				if(e.type == EventType.MouseDown)
 					if(e.clickCount == 2)
-						StartCoroutine(capTureColor());
+						StartCoroutine(captureColor());
 		}
     }
 
@@ -100,7 +100,7 @@ public class Script_ARScene : MonoBehaviour
 	}
 	
 	
-	IEnumerator capTureColor() 
+	IEnumerator captureColor() 
 	{
 		audio.PlayOneShot(colorSound);
 		
