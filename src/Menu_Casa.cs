@@ -10,7 +10,7 @@ public GUISkin customSkin;
 private float Hratio;
 private float Vratio;
 
-public static int isHided;
+public static int visibilityStep;
 private string text01;
 private string text02;
 private string text03;
@@ -51,36 +51,36 @@ void OnGUI (){
 
         // Each branch moves the step forward by one, 0 to 1 to 2 and back to 0, so one button is
         // visible at a time.
-        if( isHided==0 ){
+        if( visibilityStep==0 ){
 
              if(GUI.Button (new Rect (120, 780, 400, 50), text01, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
-                isHided=1;
+                visibilityStep=1;
                 showHide();
 
              }
 
         }
 
-        if( isHided==1 ){
+        if( visibilityStep==1 ){
 
              if(GUI.Button (new Rect (120, 780, 400, 50), text02, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
-                isHided=2;
+                visibilityStep=2;
                 showHide();
 
              }
 
         }
 
-        if( isHided==2 ){
+        if( visibilityStep==2 ){
 
              if(GUI.Button (new Rect (120, 780, 400, 50), text03, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
-                isHided=0;
+                visibilityStep=0;
                 showHide();
 
              }
@@ -97,21 +97,21 @@ void OnGUI (){
 /// </summary>
 public void showHide(){
 
-if(isHided==0){
+if(visibilityStep==0){
 
 roofObj.transform.localScale = new Vector3(1,1,1);
 floorObj.transform.localScale = new Vector3(1,1,1);
 
 }
 
-if(isHided==1){
+if(visibilityStep==1){
 
 roofObj.transform.localScale = new Vector3(0,0,0);
 floorObj.transform.localScale = new Vector3(1,1,1);
 
 }
 
-if(isHided==2){
+if(visibilityStep==2){
 
 roofObj.transform.localScale = new Vector3(0,0,0);
 floorObj.transform.localScale = new Vector3(0,0,0);

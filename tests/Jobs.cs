@@ -224,7 +224,7 @@ public class Jobs
 	[Fact]
 	public void House_steps_through_its_visibility()
 	{
-		Menu_Casa.isHided = 0;
+		Menu_Casa.visibilityStep = 0;
 		var player = Menu(3);
 		Transform roof = GameObject.Find("Roof").transform, floor = GameObject.Find("FirstFloor").transform;
 		Assert.Contains(") Hide the first floor", player.Run("click 320 805"));
