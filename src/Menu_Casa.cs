@@ -11,9 +11,9 @@ private float Hratio;
 private float Vratio;
 
 public static int visibilityStep;
-private string text01;
-private string text02;
-private string text03;
+private string hideRoofText;
+private string hideFloorText;
+private string restoreText;
 public GameObject roofObj;
 public GameObject floorObj;
 
@@ -30,15 +30,15 @@ Vratio = Screen.height / 960.0f;
 showHide();
 
 if(Script_Intro.myLang == "ITA"){
-            text01 = "Nascondi il tetto";
-            text02 = "Nascondi il primo piano";
-            text03 = "Ripristina la visibilità";
+            hideRoofText = "Nascondi il tetto";
+            hideFloorText = "Nascondi il primo piano";
+            restoreText = "Ripristina la visibilità";
         }
 
 if(Script_Intro.myLang == "ENG"){
-            text01 = "Hide the roof";
-            text02 = "Hide the first floor";
-            text03 = "Restore visibility";
+            hideRoofText = "Hide the roof";
+            hideFloorText = "Hide the first floor";
+            restoreText = "Restore visibility";
         }
 
 }
@@ -53,7 +53,7 @@ void OnGUI (){
         // visible at a time.
         if( visibilityStep==0 ){
 
-             if(GUI.Button (new Rect (120, 780, 400, 50), text01, "RoundButton") ){
+             if(GUI.Button (new Rect (120, 780, 400, 50), hideRoofText, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
                 visibilityStep=1;
@@ -65,7 +65,7 @@ void OnGUI (){
 
         if( visibilityStep==1 ){
 
-             if(GUI.Button (new Rect (120, 780, 400, 50), text02, "RoundButton") ){
+             if(GUI.Button (new Rect (120, 780, 400, 50), hideFloorText, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
                 visibilityStep=2;
@@ -77,7 +77,7 @@ void OnGUI (){
 
         if( visibilityStep==2 ){
 
-             if(GUI.Button (new Rect (120, 780, 400, 50), text03, "RoundButton") ){
+             if(GUI.Button (new Rect (120, 780, 400, 50), restoreText, "RoundButton") ){
 
                 audio.PlayOneShot(clickSound);
                 visibilityStep=0;
